@@ -72,9 +72,11 @@ public static class Host
                     Script(() => clicked.SendMessage("OnMouseDown"));
                     break;
                 case "button":
-                    var method = typeof(UICode).GetMethod(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
-                        ?? throw new ArgumentException("no button " + name);
-                    Script(() => method.Invoke(ui, BindingFlags.DoNotWrapExceptions, null, null, null));
+                    if (typeof(UICode).GetMethod(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly) == null)
+                    {
+                        throw new ArgumentException("no button " + name);
+                    }
+                    Script(() => ui.gameObject.SendMessage(name));
                     break;
                 default:
                     throw new ArgumentException("unknown command: " + line);
