@@ -103,8 +103,9 @@ public class MoveChar : MonoBehaviour
             UICode.currentStage = 1;
             powerSupplyPnl.gameObject.SetActive(true);
         } else if(collide.gameObject.name == "EnterPowerSwitch"){
-            // The power-switch panel only opens once no batteries are held (item5 == 0).
-            if(InventorySystem.item5 == 0){
+            // The power-switch panel only opens once the power supply has a battery (btn5Status)
+            // and no batteries are held (item5 == 0).
+            if(InventorySystem.item5 == 0 && UICode.btn5Status == 1){
                 UICode.currentStage = 2;
                 powerSwitchPnl.gameObject.SetActive(true);
             }

@@ -67,19 +67,24 @@ public class UICode : MonoBehaviour
 
             }
 
-            // Only the first empty item in this chain hides its panel each frame; for example,
-            // with item1 and item2 both 0, only brokenPipePnl2 is hidden.
+            // Each empty item hides its panel each frame; for example, with item1 and item2 both 0,
+            // brokenPipePnl2 and brokenPipePnl are hidden.
             if(InventorySystem.item1 == 0){
                 brokenPipePnl2.gameObject.SetActive(false);
-            } else if(InventorySystem.item2 == 0){
+            }
+            if(InventorySystem.item2 == 0){
                 brokenPipePnl.gameObject.SetActive(false);
-            } else if(InventorySystem.item3 == 0){
+            }
+            if(InventorySystem.item3 == 0){
                 brokenPipePnl3.gameObject.SetActive(false);
-            } else if(InventorySystem.item4 == 0){
+            }
+            if(InventorySystem.item4 == 0){
                 powerSwitchPnl.gameObject.SetActive(false);
-            } else if(InventorySystem.item5 == 0){
+            }
+            if(InventorySystem.item5 == 0){
                 powerSupplyPnl.gameObject.SetActive(false);
-            } else if(InventorySystem.item6 == 0){
+            }
+            if(InventorySystem.item6 == 0){
                 waterSupplyPnl.gameObject.SetActive(false);
             }
         }

@@ -117,18 +117,22 @@ public class GameTests
         Visit("BrokenPipe2", 5, ui.brokenPipePnl2);
         Visit("BrokenPipe3", 6, ui.brokenPipePnl3);
         Visit("EnterWaterSupply", 0, ui.waterSupplyPnl);
-        Visit("EnterPowerSwitch", 2, ui.powerSwitchPnl);
-        Play("click Battery");
         Visit("EnterPowerSwitch", 0, ui.powerSwitchPnl);
+        Play("click Battery", "click Battery");
         Visit("EnterPowerSupply", 1, ui.powerSupplyPnl);
+        Play("enter EnterPowerSupply", "button itemBtn5", "exit EnterPowerSupply");
+        Visit("EnterPowerSwitch", 0, ui.powerSwitchPnl);
+        Play("enter EnterPowerSupply", "button itemBtn5", "exit EnterPowerSupply");
+        Visit("EnterPowerSwitch", 2, ui.powerSwitchPnl);
         Play("enter BrokenPipe", "button itemBtn4", "exit BrokenPipe");
         Visit("EnterWaterSupply", 3, ui.waterSupplyPnl);
     }
 
     [Theory]
     [InlineData(5, "EnterPowerSupply", "click Battery")]
-    [InlineData(4, "EnterPowerSwitch")]
-    [InlineData(6, "EnterWaterSupply", "enter EnterPowerSwitch", "button itemBtn4", "exit EnterPowerSwitch", "frame 12")]
+    [InlineData(4, "EnterPowerSwitch", "click Battery", "enter EnterPowerSupply", "button itemBtn5", "exit EnterPowerSupply", "frame 12")]
+    [InlineData(6, "EnterWaterSupply", "click Battery", "enter EnterPowerSupply", "button itemBtn5", "exit EnterPowerSupply",
+        "enter EnterPowerSwitch", "button itemBtn4", "exit EnterPowerSwitch", "frame 12")]
     [InlineData(2, "BrokenPipe")]
     [InlineData(1, "BrokenPipe2")]
     [InlineData(3, "BrokenPipe3")]
@@ -201,10 +205,10 @@ public class GameTests
     }
 
     [Fact]
-    public void OnlyThePanelOfTheFirstSpentItemIsHidden()
+    public void ThePanelOfEachSpentItemIsHidden()
     {
-        Start("button gameStart", "enter BrokenPipe3", "button itemBtn1", "button itemBtn2", "exit BrokenPipe3", "enter BrokenPipe", "enter BrokenPipe2");
-        Assert.True(Host.ui.brokenPipePnl.activeSelf);
+        Start("button gameStart", "enter BrokenPipe2", "button itemBtn1", "enter BrokenPipe", "button itemBtn2");
+        Assert.False(Host.ui.brokenPipePnl.activeSelf);
         Assert.False(Host.ui.brokenPipePnl2.activeSelf);
     }
 
