@@ -4,8 +4,8 @@ using UnityEngine.UI;
 public class InventorySystem : MonoBehaviour
 {
     /// <summary>
-    /// Static counts shared by every scene object, reset only in Start; UICode and MoveChar read
-    /// and decrement them directly.
+    /// Static counts shared by every scene object, reset only in Start; BatteryCollect adds batteries,
+    /// UICode reads and decrements the counts, and MoveChar reads them.
     /// </summary>
     public static int item1;
     public static int item2;
